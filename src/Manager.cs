@@ -89,10 +89,10 @@ public class Manager : MonoBehaviour
     {
         if (!_isDealler)
         {
-            Continue(Player);
             // InvisibleWall blocks input until UpdateScore turns it off after its one second
-            // pause.
-            GetUI().InvisibleWall.SetActive(true);
+            // pause; a full hand draws nothing, so the wall stays down.
+            GetUI().InvisibleWall.SetActive(Player.Count <= 5);
+            Continue(Player);
 
         }
         else
