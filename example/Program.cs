@@ -171,25 +171,21 @@ public static class Host
         Lines.Add(() => BetManager.BetScreen.activeSelf
             ? "bet: " + BetManager.Bet_Slider.value + " of " + BetManager.Bet_Slider.maxValue + ", " + BetManager.Bet_Text.text
             : null);
-        Lines.Add(() => ShownResult() == null ? null : ShownResult().name + ": " + ShownResultBet());
     }
 
     private static GameObject ResultScreen(string name, out Text bet)
     {
-        bet = Add<Text>(name + "Bet");
+        var text = Add<Text>(name + "Bet");
         var screen = Hidden(name);
         screen.AddComponent<Basic>();
+        Lines.Add(() => screen.activeSelf ? name + ": " + text.text : null);
+        bet = text;
         return screen;
     }
 
     private static GameObject ShownResult()
     {
         return new[] { UI.WinScreen, UI.LoseScreen, UI.BlackJackScreen }.FirstOrDefault(s => s.activeSelf);
-    }
-
-    private static string ShownResultBet()
-    {
-        return ShownResult() == UI.WinScreen ? UI.WinBet.text : ShownResult() == UI.LoseScreen ? UI.LoseBet.text : UI.BlackJackBet.text;
     }
 
     private static string Row(List<GameObject> hand)
