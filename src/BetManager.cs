@@ -29,7 +29,7 @@ public class BetManager : MonoBehaviour
         // balance plus one can be staked.
         Bet_Slider.maxValue = _Money.GetMoney() / 2 + 1;
         Bet_Slider.value = 2;
-        bet = 2;
+        bet = (int)Bet_Slider.value;
     }
 
     public void UpdateBet()

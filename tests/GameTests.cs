@@ -169,13 +169,18 @@ public class GameTests
     }
 
     [Fact]
-    public void TieLosesAndAnEmptyBalanceIsRefilledToTen()
+    public void TieLosesTheSlidersStakeAndAnEmptyBalanceIsRefilledToTen()
     {
-        PlayerPrefs.SetInt("Money", 2);
+        PlayerPrefs.SetInt("Money", 3);
         Host.Click("play");
         Round(new[] { 10, 8 }, new[] { 9, 9 });
         Host.Click("stand");
         Assert.Equal("- 2c", Shown(Host.UI.LoseScreen, Host.UI.LoseBet));
+        Host.Click("ok");
+        // With 1 coin left the slider tops out at 1, and that is the stake.
+        Round(new[] { 10, 8 }, new[] { 9, 9 });
+        Host.Click("stand");
+        Assert.Equal("- 1c", Shown(Host.UI.LoseScreen, Host.UI.LoseBet));
         Assert.Equal("10c", Host.UI.Money.text);
     }
 
