@@ -121,9 +121,9 @@ public class Manager : MonoBehaviour
 
     private IEnumerator DeallerIA()
     {
-        // The dealer keeps drawing until it reaches 17. If it then goes over 21, UpdateScore ends
-        // the round as a player win and WinCondition is skipped.
-        while (deallerScore < 17)
+        // The dealer keeps drawing until it reaches 17 or holds six cards. If it then goes over 21,
+        // UpdateScore ends the round as a player win and WinCondition is skipped.
+        while (deallerScore < 17 && Dealler.Count <= 5)
         {
             yield return new WaitForSeconds(1f);
             Continue(Dealler);

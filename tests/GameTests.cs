@@ -127,6 +127,14 @@ public class GameTests
         Host.Click("stand");
         Assert.Equal("+ 4c + 0", Shown(Host.UI.WinScreen, Host.UI.WinBet));
         Assert.Equal("12c", Host.UI.Money.text);
+        Host.Click("ok");
+        // Six cards end the dealer's turn under 17 too; the stand is stepped by hand, as it once never ended.
+        Round(new[] { 2, 2 }, new[] { 10, 10 }, 2, 2, 3, 3);
+        Host.Manager.Stop();
+        for (int i = 0; i < 100 && Engine.Step(); i++)
+        {
+        }
+        Assert.Equal(("+ 4c + 0", "14c"), (Shown(Host.UI.WinScreen, Host.UI.WinBet), Host.UI.Money.text));
     }
 
     [Fact]
