@@ -16,7 +16,7 @@ public class Shop_Manager : MonoBehaviour
     {
         // Each cat adds a fixed bonus: cat 2 adds 1, cat 3 adds 2, cat 4 adds 3. Owning all three
         // gives an Extra of 6.
-        int index = 0;
+        int extra = 0;
         //cat 2
         if (PlayerPrefs.GetInt("Cat2") == 0)
         {
@@ -28,7 +28,7 @@ public class Shop_Manager : MonoBehaviour
             Cat_2.GetComponent<Image>().color = Color.white;
             Cat_2_name.gameObject.SetActive(true);
             Cat_2_button.gameObject.SetActive(false);
-            index++;
+            extra++;
         }
         //cat 3
         if (PlayerPrefs.GetInt("Cat3") == 0)
@@ -41,7 +41,7 @@ public class Shop_Manager : MonoBehaviour
             Cat_3.GetComponent<Image>().color = Color.white;
             Cat_3_name.gameObject.SetActive(true);
             Cat_3_button.gameObject.SetActive(false);
-            index += 2;
+            extra += 2;
         }
         //cat 4
         if (PlayerPrefs.GetInt("Cat4") == 0)
@@ -54,12 +54,12 @@ public class Shop_Manager : MonoBehaviour
             Cat_4.GetComponent<Image>().color = Color.white;
             Cat_4_name.gameObject.SetActive(true);
             Cat_4_button.gameObject.SetActive(false);
-            index += 3;
+            extra += 3;
         }
 
 
         // The bonus is stored so BetManager and Manager in another scene can read it.
-        PlayerPrefs.SetInt("Extra", index);
+        PlayerPrefs.SetInt("Extra", extra);
     }
 
     public void BuyCat(int priece)
