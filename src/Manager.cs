@@ -193,8 +193,7 @@ public class Manager : MonoBehaviour
     {
         foreach (GameObject cartaPrefab in FixedDeck)
         {
-            GameObject carta = cartaPrefab;
-            carta = Instantiate(carta, new Vector3(0, 0, 0), Quaternion.identity);
+            GameObject carta = Instantiate(cartaPrefab, Vector3.zero, Quaternion.identity);
             Deck.Add(carta);
         }
     }
